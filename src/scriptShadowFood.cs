@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class scriptShadowFood : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		float zToDel = 0;
+		// z is forced to 0 on every frame so that food shadows stay on the ground plane.
+		transform.position = new Vector3 (transform.position.x, transform.position.y, zToDel);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		float zToDel = 0;
+		transform.position = new Vector3 (transform.position.x, transform.position.y, zToDel);
+	}
+}

@@ -9,10 +9,18 @@ public class Player
 {
 	public const string Usage = "commands: wait S | touch X Y | release | drag X1 Y1 X2 Y2 | tap book|left|right|exit|ok|yes|no|free|more | back | pause | resume | show | quit";
 	public readonly GameScene scene;
+	/// <summary>Each button's method, by the name that tap takes, and the object that holds it.</summary>
+	readonly Dictionary<string, (GameObject holder, string method)> buttons;
 
 	public Player(GameScene scene)
 	{
 		this.scene = scene;
+		buttons = new Dictionary<string, (GameObject, string)>
+		{
+			["book"] = (scene.menu, "openMenu"), ["left"] = (scene.menu, "viewLevelDown"), ["right"] = (scene.menu, "viewLevelUp"),
+			["exit"] = (scene.menu, "closeMenu"), ["ok"] = (scene.menu, "closeDialog"), ["yes"] = (scene.menu, "goRating"),
+			["no"] = (scene.menu, "closeAskDialog"), ["free"] = (scene.menu, "freeGames"), ["more"] = (scene.chartboost, "ShowMoreGames"),
+		};
 		Engine.Begin();
 		Frames(1);
 	}
@@ -28,12 +36,6 @@ public class Player
 	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		float[] n = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : float.NaN).ToArray();
-		Dictionary<string, (GameObject holder, string method)> buttons = new Dictionary<string, (GameObject, string)>
-		{
-			["book"] = (scene.menu, "openMenu"), ["left"] = (scene.menu, "viewLevelDown"), ["right"] = (scene.menu, "viewLevelUp"),
-			["exit"] = (scene.menu, "closeMenu"), ["ok"] = (scene.menu, "closeDialog"), ["yes"] = (scene.menu, "goRating"),
-			["no"] = (scene.menu, "closeAskDialog"), ["free"] = (scene.menu, "freeGames"), ["more"] = (scene.chartboost, "ShowMoreGames"),
-		};
 		string command = words.FirstOrDefault();
 		int count = n.Count(v => !float.IsNaN(v));
 		if (command == "wait" && count == 1)

@@ -122,13 +122,17 @@ public class FadeSpriteAlpha : EZAnimation
 		FadeSpriteAlpha fade = new FadeSpriteAlpha();
 		float total = mode == ANIM_MODE.Pong ? 2 * duration : duration;
 		float t = -delay;
+		bool started = false;
 		Engine.Every(() =>
 		{
-			if (t < 0 && t + Time.deltaTime >= 0)
-				startDelegate?.Invoke(fade);
 			t += Time.deltaTime;
 			if (t < 0)
 				return true;
+			if (!started)
+			{
+				started = true;
+				startDelegate?.Invoke(fade);
+			}
 			float along = t < duration ? t : mode == ANIM_MODE.Pong ? System.Math.Max(0, total - t) : duration;
 			sprite.color.a = interp(along, start.a, dest.a - start.a, duration);
 			if (t < total)

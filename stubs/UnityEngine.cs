@@ -18,6 +18,7 @@ namespace UnityEngine
 			return Engine.Clone((GameObject)original, position);
 		}
 
+		/// <summary>Destroys a game object, with its children, at the end of the frame.</summary>
 		public static void Destroy(Object obj)
 		{
 			if (obj is GameObject go && !Engine.doomed.Contains(go))

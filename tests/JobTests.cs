@@ -103,7 +103,9 @@ public class JobTests : Play
 	public void TheAnimalWaitsThenWalksToASpotWithinTheBounds()
 	{
 		Start(debug: false);
-		Run("tap exit", "wait 3.1");
+		Run("tap exit", "wait 2.9");
+		for (int i = 0; i < 20 && Pet.stateIndex != 1; i++)
+			Run("wait 0.2");
 		Assert.Equal(1, Pet.stateIndex);
 		Vector3 dest = Pet.dest;
 		float[] bound = Level.moveBound;

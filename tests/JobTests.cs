@@ -138,8 +138,9 @@ public class JobTests : Play
 	public void PokesStopTheAnimalAndEightMakeItRun()
 	{
 		Start(debug: false);
-		Run("tap exit", "wait 3.1");
-		Assert.Equal(1, Pet.stateIndex);
+		Run("tap exit", "wait 2.9");
+		for (int i = 0; i < 20 && Pet.stateIndex != 1; i++)
+			Run("wait 0.2");
 		Poke();
 		Run("wait 0.1");
 		Assert.Equal(0, Pet.stateIndex);

@@ -27,11 +27,13 @@ public static class PlayerPrefsPro
 		return keys;
 	}
 
+	static void Save(Dictionary<string, string> keys) => File.WriteAllLines(FilePath, keys.Select(k => k.Key + "=" + k.Value));
+
 	static void Set(string key, string value)
 	{
 		Dictionary<string, string> keys = Load();
 		keys[key] = value;
-		File.WriteAllLines(FilePath, keys.Select(k => k.Key + "=" + k.Value));
+		Save(keys);
 	}
 
 	static string[] Items(string key) => Load().TryGetValue(key, out string v) && v != "" ? v.Split(',') : new string[0];
@@ -42,7 +44,7 @@ public static class PlayerPrefsPro
 	{
 		Dictionary<string, string> keys = Load();
 		if (keys.Remove(key))
-			File.WriteAllLines(FilePath, keys.Select(k => k.Key + "=" + k.Value));
+			Save(keys);
 	}
 
 	public static int GetInt(string key) => Items(key).Select(i => int.Parse(i, CultureInfo.InvariantCulture)).FirstOrDefault();

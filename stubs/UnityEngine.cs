@@ -227,9 +227,7 @@ namespace UnityEngine
 					Send(c, "Start");
 				}
 			}
-			for (int i = 0; i < components.Count; i++)
-				if (Live(components[i]) && components[i].started)
-					Send(components[i], "Update");
+			SendToStarted("Update");
 			foreach (Routine r in routines.ToList())
 			{
 				if (r.owner.gameObject.destroyed)
@@ -250,9 +248,7 @@ namespace UnityEngine
 			foreach (Func<bool> step in animations.ToList())
 				if (!step())
 					animations.Remove(step);
-			for (int i = 0; i < components.Count; i++)
-				if (Live(components[i]) && components[i].started)
-					Send(components[i], "LateUpdate");
+			SendToStarted("LateUpdate");
 			foreach (GameObject go in doomed.ToList())
 			{
 				foreach (GameObject g in Subtree(go).ToList())
@@ -268,6 +264,14 @@ namespace UnityEngine
 			doomed.Clear();
 			if (quitAsked)
 				Quit();
+		}
+
+		/// <summary>Sends the message to each live component that has started, including those added meanwhile.</summary>
+		static void SendToStarted(string message)
+		{
+			for (int i = 0; i < components.Count; i++)
+				if (Live(components[i]) && components[i].started)
+					Send(components[i], message);
 		}
 
 		/// <summary>Sends OnApplicationPause to the scene, with its bool where the method takes one.</summary>

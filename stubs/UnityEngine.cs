@@ -266,7 +266,7 @@ namespace UnityEngine
 				Quit();
 		}
 
-		/// <summary>Sends the message to each live component that has started, including those added meanwhile.</summary>
+		/// <summary>Sends the message to each live component that has started, in the order added.</summary>
 		static void SendToStarted(string message)
 		{
 			for (int i = 0; i < components.Count; i++)

@@ -264,7 +264,7 @@ public class JobTests : Play
 		Run("wait 0.1");
 		Assert.Equal(1, Level.currentExp);
 		Assert.Equal(16, Foods.Length);
-		Assert.Contains("[ads] show interstitial", Output);
+		Assert.Equal(2, Output.Split("[ads] show interstitial").Length - 1);
 	}
 
 	[Fact]

@@ -9,17 +9,20 @@ public class Player
 {
 	public const string Usage = "commands: wait S | touch X Y | release | drag X1 Y1 X2 Y2 | tap book|left|right|exit|ok|yes|no|free|more | back | pause | resume | show | quit";
 	public readonly GameScene scene;
-	/// <summary>Each button's method, by the name that tap takes, and the object that holds it.</summary>
-	readonly Dictionary<string, (GameObject holder, string method)> buttons;
+	/// <summary>Each button's method, by the name that tap takes, the object that holds it, and the button object (none for more).</summary>
+	readonly Dictionary<string, (GameObject holder, string method, GameObject button)> buttons;
 
 	public Player(GameScene scene)
 	{
 		this.scene = scene;
-		buttons = new Dictionary<string, (GameObject, string)>
+		scriptMenuCtrl menu = scene.menu.GetComponent<scriptMenuCtrl>();
+		buttons = new Dictionary<string, (GameObject, string, GameObject)>
 		{
-			["book"] = (scene.menu, "openMenu"), ["left"] = (scene.menu, "viewLevelDown"), ["right"] = (scene.menu, "viewLevelUp"),
-			["exit"] = (scene.menu, "closeMenu"), ["ok"] = (scene.menu, "closeDialog"), ["yes"] = (scene.menu, "goRating"),
-			["no"] = (scene.menu, "closeAskDialog"), ["free"] = (scene.menu, "freeGames"), ["more"] = (scene.chartboost, "ShowMoreGames"),
+			["book"] = (scene.menu, "openMenu", menu.buttonBook), ["left"] = (scene.menu, "viewLevelDown", menu.buttonLeft),
+			["right"] = (scene.menu, "viewLevelUp", menu.buttonRight), ["exit"] = (scene.menu, "closeMenu", menu.buttonExit),
+			["ok"] = (scene.menu, "closeDialog", menu.dialogBoxBtnPositive), ["yes"] = (scene.menu, "goRating", menu.dialogAskBtnYes),
+			["no"] = (scene.menu, "closeAskDialog", menu.dialogAskBtnNo), ["free"] = (scene.menu, "freeGames", menu.btnFreeGame),
+			["more"] = (scene.chartboost, "ShowMoreGames", null),
 		};
 		Engine.Begin();
 		Frames(1);
@@ -60,10 +63,16 @@ public class Player
 			Input.Lift();
 			Frames(1);
 		}
-		else if (command == "tap" && words.Length == 2 && buttons.ContainsKey(words[1]))
+		else if (command == "tap" && words.Length == 2 && buttons.TryGetValue(words[1], out var tap))
 		{
-			buttons[words[1]].holder.SendMessage(buttons[words[1]].method);
-			Frames(1);
+			// A button parked behind the background can't be touched.
+			if (tap.button != null && tap.button.transform.position.z >= scene.background.transform.position.z)
+				Console.WriteLine("the button " + words[1] + " is not on screen");
+			else
+			{
+				tap.holder.SendMessage(tap.method);
+				Frames(1);
+			}
 		}
 		else if (command == "back" && words.Length == 1)
 		{

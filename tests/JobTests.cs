@@ -287,7 +287,7 @@ public class JobTests : Play
 	public void FreeGamesOpensTheSiteAndMoreGamesTheAdPage()
 	{
 		Start(debug: false);
-		Run("tap free", "tap more");
+		Run("tap exit", "tap free", "tap more");
 		Assert.Contains("[open url] http://www.zalbelio.example", Output);
 		Assert.Contains("[ads] show more apps", Output);
 	}

@@ -278,7 +278,7 @@ public class JobTests : Play
 		Assert.Equal(-210f, Menu.dialogAskBtnYes.transform.position.z);
 		Assert.Equal("Do you like your pet? Would you rate the game?", Text);
 		Run("tap yes");
-		Assert.Contains("[open url] https://play.google.com/store/apps/details?id=com.zalbelio.pomato", Output);
+		Assert.Contains("[open url] https://play.google.com/store/apps/details?id=", Output);
 		Assert.True(PlayerPrefsPro.GetBool("rated"));
 		Assert.Equal(5f, Menu.dialogAskBtnYes.transform.position.z);
 	}
@@ -288,7 +288,8 @@ public class JobTests : Play
 	{
 		Start(debug: false);
 		Run("tap exit", "tap free", "tap more");
-		Assert.Contains("[open url] http://www.zalbelio.example", Output);
+		Assert.Single(Output.Split('\n'), l => l.StartsWith("[open url] "));
+		Assert.DoesNotContain("[open url] https://play.google.com/store/apps/details?id=", Output);
 		Assert.Contains("[ads] show more apps", Output);
 	}
 

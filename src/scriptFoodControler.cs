@@ -233,7 +233,7 @@ public class scriptFoodControler : MonoBehaviour
 	{
 		if (paused == true && gameObject.GetComponent<scriptLevelControler>().gameOver == false)
 			saveFood();
-		else if (PlayerPrefsPro.GetBool("gameReseted") == false)
+		else if (paused == false && PlayerPrefsPro.GetBool("gameReseted") == false)
 		{
 			bgAudio.volume = 0;
 			CancelInvoke("tuneBackAudioVolume");

@@ -179,9 +179,10 @@ public class scriptLevelControler : MonoBehaviour
 	public int SecOfTheDay()
 	{
 		// Uses UTC so timezone changes do not shift the elapsed-time count.
-		int timeSOT = System.DateTime.UtcNow.Hour*60*60 
-					+ System.DateTime.UtcNow.Minute*60 
-					+ System.DateTime.UtcNow.Second;
+		System.DateTime now = System.DateTime.UtcNow;
+		int timeSOT = now.Hour*60*60 
+					+ now.Minute*60 
+					+ now.Second;
 		return timeSOT;
 	}
 	

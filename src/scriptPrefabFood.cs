@@ -12,9 +12,9 @@ public class scriptPrefabFood : MonoBehaviour {
 	public float eatAreaSizeX, eatAreaSizeY;
 
 	/// <summary>
-	/// Field initializer: the camera is read when the component is created.
+	/// The main camera, read in Awake once the scene is ready.
 	/// </summary>
-	private Camera camera = Camera.mainCamera;
+	private Camera camera;
 
 
 	
@@ -25,6 +25,7 @@ public class scriptPrefabFood : MonoBehaviour {
 		foodCtrl = centerCtrl.GetComponent<scriptFoodControler> ();
 		AnimalHost = GameObject.FindWithTag ("animal");
 		Animal = AnimalHost.GetComponent<scriptShadowAndAnimal> ();
+		camera = Camera.mainCamera;
 	}
 	void Start ()//some script-base initialization
 	{
@@ -114,7 +115,7 @@ public class scriptPrefabFood : MonoBehaviour {
 										OnMouseDown ();
 								}
 				}
-		} else if (moving && Input.touchCount == 0) {//w8 that touch ends
+		} else if (moving && Input.touchCount == 0 && !Input.GetMouseButton (0)) {//w8 that touch ends
 				OnMouseUp ();
 		} else if (Input.touchCount == 0 && Animal.tick) {
 			Animal.tock=true;

@@ -18,13 +18,14 @@ public class scriptPrefabFood_o : MonoBehaviour {//This script governs the food 
 	public int foodType;
 	public float eatAreaSizeX,eatAreaSizeY;
 
-	private Camera camera = Camera.mainCamera;
+	private Camera camera;
 
 
 	void Start ()//some script-base initialization
 	{
 		centerCtrl = GameObject.FindWithTag ("centerControl");
 		foodCtrl = centerCtrl.GetComponent<scriptFoodControler> ();
+		camera = Camera.mainCamera;
 		animation.Play ("prefabFoodOut");
 		moving = false;
 	}
@@ -86,7 +87,7 @@ public class scriptPrefabFood_o : MonoBehaviour {//This script governs the food 
 						if (new Vector2(tchPos.x-transform.position.x,tchPos.y-transform.position.y).sqrMagnitude<=4900&&!moving) {//if this food has not been dragged yet:
 										OnTouchDown ();
 						}
-				}else if (moving && Input.touchCount == 0) {//w8 that touch ends
+				}else if (moving && Input.touchCount == 0 && !Input.GetMouseButton (0)) {//w8 that touch ends
 						OnTouchUp ();
 				}
 

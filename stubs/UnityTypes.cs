@@ -88,6 +88,8 @@ namespace UnityEngine
 		public static int touchCount => touching ? 1 : 0;
 		public static Touch GetTouch(int index) => new Touch { position = finger };
 		public static bool GetKey(KeyCode key) => key == KeyCode.Escape && escape;
+		/// <summary>The left button is down while the finger is, as touches stand in for the mouse on Android.</summary>
+		public static bool GetMouseButton(int button) => button == 0 && touching;
 
 		public static void Press(float x, float y)
 		{

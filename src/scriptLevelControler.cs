@@ -50,7 +50,7 @@ public class scriptLevelControler : MonoBehaviour
 			gameReseted = false;
 		
 		// screenBound is {xMin, xMax, yMin, yMax} in world units for the aspect bucket.
-		int ration = puuuublic.scrnRatio();
+		int ration = ScreenRatio.scrnRatio();
 		
 		switch (ration)
 		{

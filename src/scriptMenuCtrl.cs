@@ -104,7 +104,7 @@ public class scriptMenuCtrl : MonoBehaviour
 		float width,height;
 		// Each screen ratio sets the half-extents used below. Example: case 4 puts the book button
 		// at (275, 523).
-		switch (puuuublic.scrnRatio ()) {
+		switch (ScreenRatio.scrnRatio ()) {
 		case 1:
 			width = 384;
 			height = 512;

@@ -83,7 +83,7 @@ public class RuleTests : Play
 	{
 		Screen.width = width;
 		Screen.height = height;
-		Assert.Equal(bucket, puuuublic.scrnRatio());
+		Assert.Equal(bucket, ScreenRatio.scrnRatio());
 	}
 
 	[Theory]

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class puuuublic 
+public class ScreenRatio 
 {
 	public static int scrnRatio()
 	{

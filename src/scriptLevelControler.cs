@@ -11,7 +11,7 @@ public class scriptLevelControler : MonoBehaviour
 
 	void Awake()
 	{
-		timeMasheen();
+		loadTimes();
 		
 		if(PlayerPrefsPro.HasKey("gameStarted"))
 			gameStarted = PlayerPrefsPro.GetBool("gameStarted");
@@ -186,7 +186,7 @@ public class scriptLevelControler : MonoBehaviour
 		return timeSOT;
 	}
 	
-	public void timeMasheen()
+	public void loadTimes()
 	{
 		timeInitialized = new int[3];
 		timeLastSaved = new int[3];
@@ -340,7 +340,7 @@ public class scriptLevelControler : MonoBehaviour
 		}
 		else if (pau == false)
 		{
-			timeMasheen();
+			loadTimes();
 		}
 	}
 	

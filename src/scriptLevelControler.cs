@@ -50,9 +50,9 @@ public class scriptLevelControler : MonoBehaviour
 			gameReseted = false;
 		
 		// screenBound is {xMin, xMax, yMin, yMax} in world units for the aspect bucket.
-		int ration = ScreenRatio.scrnRatio();
+		int ratio = ScreenRatio.scrnRatio();
 		
-		switch (ration)
+		switch (ratio)
 		{
 			case 1:
 				screenBound = new float[]{-320, 320, -512, 256};

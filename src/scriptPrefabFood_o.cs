@@ -54,7 +54,7 @@ public class scriptPrefabFood_o : MonoBehaviour {//This script governs the food 
 	}
 
 	void  OnMouseUp (){
-		GameObject o = GameObject.FindWithTag ("animal");//o for object
+		GameObject animal = GameObject.FindWithTag ("animal");
 		moving = false;//yeah food not being dragged
 		this.gameObject.GetComponent<scriptPosZFood> ().isMoving = false;//no food is being dragged so the 'isMoving'=false. because the other food script got the right about it
 		foodCtrl.sthIsMoving = false;	
@@ -64,11 +64,11 @@ public class scriptPrefabFood_o : MonoBehaviour {//This script governs the food 
 			centerCtrl.GetComponent<scriptFoodControler>().foodCount--;//if the food has been eaten, no food is there to prohibit other food to be dragged/touched
 			up = centerCtrl.GetComponent<scriptLevelControler>().expAdd(foodType);
 			if(up&&!centerCtrl.GetComponent<scriptLevelControler>().gameOver){//exp added &level up
-			o.GetComponent<scriptShadowAndAnimal>().stateIndex=3;
-				o.GetComponent<scriptShadowAndAnimal>().counter=0;
+			animal.GetComponent<scriptShadowAndAnimal>().stateIndex=3;
+				animal.GetComponent<scriptShadowAndAnimal>().counter=0;
 			}else{//not level up
-			o.GetComponent<scriptShadowAndAnimal>().stateIndex=2;//eat happy
-				o.GetComponent<scriptShadowAndAnimal>().counter=0;
+			animal.GetComponent<scriptShadowAndAnimal>().stateIndex=2;//eat happy
+				animal.GetComponent<scriptShadowAndAnimal>().counter=0;
 					Destroy(transform.parent.gameObject);
 			}
 		}else if(foodCtrl.menuOpened){
@@ -111,7 +111,7 @@ public class scriptPrefabFood_o : MonoBehaviour {//This script governs the food 
 		}
 	
 	void OnTouchUp(){
-			GameObject o = GameObject.FindWithTag ("animal");
+			GameObject animal = GameObject.FindWithTag ("animal");
 			moving = false;//yeah food not being dragged
 			this.gameObject.GetComponent<scriptPosZFood> ().isMoving = false;//no food is being dragged so the 'isMoving'=false. because the other food script got the right about it
 			foodCtrl.sthIsMoving = false;	
@@ -129,11 +129,11 @@ public class scriptPrefabFood_o : MonoBehaviour {//This script governs the food 
 			// A level-up keeps the food so the level-up state (3) plays; otherwise the food is
 			// destroyed.
 			if(up&&!centerCtrl.GetComponent<scriptLevelControler>().gameOver){//exp added &level up
-			o.GetComponent<scriptShadowAndAnimal>().stateIndex=3;
-				o.GetComponent<scriptShadowAndAnimal>().counter=0;
+			animal.GetComponent<scriptShadowAndAnimal>().stateIndex=3;
+				animal.GetComponent<scriptShadowAndAnimal>().counter=0;
 			}else{//not level up
-			o.GetComponent<scriptShadowAndAnimal>().stateIndex=2;//eat happy
-				o.GetComponent<scriptShadowAndAnimal>().counter=0;
+			animal.GetComponent<scriptShadowAndAnimal>().stateIndex=2;//eat happy
+				animal.GetComponent<scriptShadowAndAnimal>().counter=0;
 					Destroy(transform.parent.gameObject);
 		
 			}

@@ -7,9 +7,9 @@ public class ScreenRatio
 		float ratio;
 		
 		if(Screen.height >= Screen.width)
-			ratio = (float)Screen.height / (float)Screen.width;
+			ratio = (float)Screen.height / Screen.width;
 		else
-			ratio = (float)Screen.width / (float)Screen.height;
+			ratio = (float)Screen.width / Screen.height;
 		
 		// Bucket by long/short side: up to 4:3 is 1, 3:2 is 2, 16:10 is 3, and longer is 4.
 		if(ratio <= 4.0f / 3.0f)

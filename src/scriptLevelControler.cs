@@ -36,7 +36,7 @@ public class scriptLevelControler : MonoBehaviour
 		
 		// Only levels 10-12 can end the game, so lower levels clear the neglect countdown.
 		if(currentLevel > 9)
-			gameOver = chkGameOver((false));
+			gameOver = chkGameOver(false);
 		else
 		{
 			PlayerPrefsPro.SetInt("countDown", 0);
@@ -123,7 +123,7 @@ public class scriptLevelControler : MonoBehaviour
 		}
 		else if (currentLevel > 9 && currentExp == nextExp)
 		{
-			gameOver = chkGameOver((true));
+			gameOver = chkGameOver(true);
 			GetComponent<scriptFoodControler>().destroyAllFood();
 			up = false;
 			backgroundCtrl.levelChange();

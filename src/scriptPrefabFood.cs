@@ -106,7 +106,7 @@ public class scriptPrefabFood : MonoBehaviour {
 		if (Input.touchCount == 1) {//when one finger touch on screen
 						lastTouchCounts = 1;
 						tch=Input.GetTouch (0);
-						tchPos=camera.ScreenToWorldPoint((Vector3)tch.position);
+						tchPos=camera.ScreenToWorldPoint(tch.position);
 						if(!foodCtrl.sthIsMoving){//and no food is dragged:
 								if(intheEatArea(tchPos)){//the position is in eatArea
 									foodCtrl.sthIsMoving=true;

@@ -80,7 +80,7 @@ public class scriptPrefabFood_o : MonoBehaviour {//This script governs the food 
 	void checkTch(){//a touch near the food starts a drag; when all touches end the food is released.
 		if (Input.touchCount != 0) {//when a finger touches the screen
 						tch=Input.GetTouch (0);
-						tchPos=camera.ScreenToWorldPoint((Vector3)tch.position);
+						tchPos=camera.ScreenToWorldPoint(tch.position);
 						
 						// Every frame with any touch inside 70 units calls OnTouchDown again while
 						// not moving.

@@ -400,11 +400,11 @@ public class scriptShadowAndAnimal : MonoBehaviour {
 			if (centerCtrl.GetComponent<scriptLevelControler>().currentLevel == 8) {
 				// A Pong fade goes to clear and back. growAnimMiddle runs as the callback when it
 				// completes. Level 8 fades over 5 seconds; the others take 1 second.
-				FadeSpriteAlpha.Do((SpriteRoot)activatedAnimalSprite.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.black,Color.clear,EZAnimation.linear,5f, 0.0f, null, growAnimMiddle);
+				FadeSpriteAlpha.Do(activatedAnimalSprite.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.black,Color.clear,EZAnimation.linear,5f, 0.0f, null, growAnimMiddle);
 			} else {
-				FadeSpriteAlpha.Do((SpriteRoot)activatedAnimalSprite.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.black,Color.clear,EZAnimation.linear,1f, 0.0f, null, growAnimMiddle);
+				FadeSpriteAlpha.Do(activatedAnimalSprite.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.black,Color.clear,EZAnimation.linear,1f, 0.0f, null, growAnimMiddle);
 			}
-			FadeSpriteAlpha.Do((SpriteRoot)shadowAnimal.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.black,Color.clear,EZAnimation.linear,1f, 0.0f, null, null);
+			FadeSpriteAlpha.Do(shadowAnimal.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.black,Color.clear,EZAnimation.linear,1f, 0.0f, null, null);
 			intoGrowing = true;
 		}
 	}
@@ -423,8 +423,8 @@ public class scriptShadowAndAnimal : MonoBehaviour {
 				SpriteAnimal.PlayAnim("grow9");
 			}
 			findActivatedSprite();
-			FadeSpriteAlpha.Do((SpriteRoot)activatedAnimalSprite.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.black,Color.clear,EZAnimation.linear,1f, 0.0f, null, growAnimMiddle);
-			FadeSpriteAlpha.Do((SpriteRoot)shadowAnimal.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.black,Color.clear,EZAnimation.linear,1f, 0.0f, null, null);
+			FadeSpriteAlpha.Do(activatedAnimalSprite.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.black,Color.clear,EZAnimation.linear,1f, 0.0f, null, growAnimMiddle);
+			FadeSpriteAlpha.Do(shadowAnimal.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.black,Color.clear,EZAnimation.linear,1f, 0.0f, null, null);
 			intoGrowing = true;
 		}
 	}
@@ -443,8 +443,8 @@ public class scriptShadowAndAnimal : MonoBehaviour {
 			animal.GetComponent<scriptScaleAndDirection>().direction = 1;
 			transform.position = new Vector3(0, -240, (-240 - -1 * moveBound[2])/10);
 		}
-		FadeSpriteAlpha.Do((SpriteRoot)shadowAnimal.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.clear,Color.black,EZAnimation.linear,1f, 0.0f, null, null);
-		FadeSpriteAlpha.Do((SpriteRoot)activatedAnimalSprite.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.clear,Color.black,EZAnimation.linear,1f, 0.0f, null, growAnimLater);
+		FadeSpriteAlpha.Do(shadowAnimal.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.clear,Color.black,EZAnimation.linear,1f, 0.0f, null, null);
+		FadeSpriteAlpha.Do(activatedAnimalSprite.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.clear,Color.black,EZAnimation.linear,1f, 0.0f, null, growAnimLater);
 		menuCtrl.GetComponent<scriptMenuCtrl>().favorAsked = false;
 	}
 
@@ -529,8 +529,8 @@ public class scriptShadowAndAnimal : MonoBehaviour {
 		findActivatedSprite();
 		shadowAdj();
 
-		FadeSpriteAlpha.Do((SpriteRoot)shadowAnimal.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.clear,Color.black,EZAnimation.linear,1f, 0.0f, null, null);
-		FadeSpriteAlpha.Do((SpriteRoot)activatedAnimalSprite.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.clear,Color.black,EZAnimation.linear,1f, 0.0f, null, null);
+		FadeSpriteAlpha.Do(shadowAnimal.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.clear,Color.black,EZAnimation.linear,1f, 0.0f, null, null);
+		FadeSpriteAlpha.Do(activatedAnimalSprite.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.clear,Color.black,EZAnimation.linear,1f, 0.0f, null, null);
 	}
 
 	public IEnumerator backButtonKicked ()

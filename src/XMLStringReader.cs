@@ -32,14 +32,11 @@ public class XMLStringReader : MonoBehaviour
 			xPath += "/text[@lang='" + lang + "']";
 			
 			// 'SelectSingleNode' selects the first matching node only
-			string selectedString =  root.SelectSingleNode( xPath ).InnerText;
-			
-			return selectedString;
+			return root.SelectSingleNode( xPath ).InnerText;
 		}
-		catch(System.NullReferenceException e)
+		catch(System.NullReferenceException)
 		{
-			string errortext = "[This string has either not been implemented or needs to be translated.]";
-			return errortext;
+			return "[This string has either not been implemented or needs to be translated.]";
 		}
 	}
 	

@@ -143,7 +143,6 @@ public class scriptFoodControler : MonoBehaviour
 	private void unplacedFoodCalculate()
 	{
 		int timeDChk = 0;
-		scriptLevelControler lvlctrl = gameObject.GetComponent<scriptLevelControler>();
 		int[] timeNow = new int[3];
 		int[] timeLast = PlayerPrefsPro.GetIntArray("timeLastSaved");
 		

@@ -170,20 +170,16 @@ public class scriptLevelControler : MonoBehaviour
 	
 	public float expRatio()
 	{
-		float exp=currentExp;
-		float nextexp=nextExp;
-		float ratio=exp/nextexp;
-		return ratio;
+		return (float)currentExp / nextExp;
 	}
 	
 	public int SecOfTheDay()
 	{
 		// Uses UTC so timezone changes do not shift the elapsed-time count.
 		System.DateTime now = System.DateTime.UtcNow;
-		int timeSOT = now.Hour*60*60 
+		return now.Hour*60*60 
 					+ now.Minute*60 
 					+ now.Second;
-		return timeSOT;
 	}
 	
 	public void loadTimes()

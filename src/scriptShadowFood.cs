@@ -4,14 +4,12 @@ public class scriptShadowFood : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		float zToDel = 0;
 		// z is forced to 0 on every frame so that food shadows stay on the ground plane.
-		transform.position = new Vector3 (transform.position.x, transform.position.y, zToDel);
+		transform.position = new Vector3 (transform.position.x, transform.position.y, 0);
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		float zToDel = 0;
-		transform.position = new Vector3 (transform.position.x, transform.position.y, zToDel);
+		transform.position = new Vector3 (transform.position.x, transform.position.y, 0);
 	}
 }

@@ -41,11 +41,9 @@ public class scriptTextIntro : MonoBehaviour {
 			string xPath = "xml";
 			xPath += "/string[@id='"+ id +"']";
 			xPath += "/text[@lang='"+ lang +"']";
-			string str = root.SelectSingleNode(xPath).InnerText;
-			return str;
+			return root.SelectSingleNode(xPath).InnerText;
 		}catch(System.NullReferenceException){
-			string errMsg = "[This string has either not been implemented or needs to be translated.]";
-			return errMsg;
+			return "[This string has either not been implemented or needs to be translated.]";
 		}
 		
 	}

@@ -56,9 +56,9 @@ public class scriptShadowAndAnimal : MonoBehaviour {
 	void Start () {
 		if (centerCtrl.GetComponent<scriptLevelControler>().currentLevel >= 9) {
 			animal.GetComponent<scriptScaleAndDirection>().direction = 1;
-			// This reduces to (moveBound[2] - 240) / 10. For example, moveBound[2] = 40 gives z =
-			// -20. It places levels 9 and up at a fixed spot facing direction 1.
-			transform.position = new Vector3(0, -240, (-240 - -1 * moveBound[2])/10);
+			// For example, moveBound[2] = 40 gives z = -20. It places levels 9 and up at a fixed spot
+			// facing direction 1.
+			transform.position = new Vector3(0, -240, (moveBound[2] - 240)/10);
 		}
 		stateIndex = 0;
 		dest = new Vector3 (0, 0, 0);
@@ -441,7 +441,7 @@ public class scriptShadowAndAnimal : MonoBehaviour {
 		sndHooray.Play();
 		if (centerCtrl.GetComponent<scriptLevelControler>().currentLevel == 9) {
 			animal.GetComponent<scriptScaleAndDirection>().direction = 1;
-			transform.position = new Vector3(0, -240, (-240 - -1 * moveBound[2])/10);
+			transform.position = new Vector3(0, -240, (moveBound[2] - 240)/10);
 		}
 		FadeSpriteAlpha.Do(shadowAnimal.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.clear,Color.black,EZAnimation.linear,1f, 0.0f, null, null);
 		FadeSpriteAlpha.Do(activatedAnimalSprite.GetComponent<PackedSprite>(),EZAnimation.ANIM_MODE.Pong,Color.clear,Color.black,EZAnimation.linear,1f, 0.0f, null, growAnimLater);
@@ -469,7 +469,7 @@ public class scriptShadowAndAnimal : MonoBehaviour {
 		// Levels 9 and up are always returned to the fixed centre spot when they stop.
 		if (level >= 9) {
 			animal.GetComponent<scriptScaleAndDirection>().direction = 1;
-			transform.position = new Vector3(0, -240, (-240 - -1 * moveBound[2])/10);
+			transform.position = new Vector3(0, -240, (moveBound[2] - 240)/10);
 		}
 		stateIndex = 0;
 		counter = 0;
